@@ -59,4 +59,9 @@ public class NativeAdContainer : MonoBehaviour
     {
         nativeAd.LoadAd();
     }
+    void OnDestroy()
+    {
+        Destroy(handler);
+        nativeAd?.Dispose();
+    }
 }

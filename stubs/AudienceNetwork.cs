@@ -26,6 +26,7 @@ public class NativeAd
             NativeAdDidLoad();
         }
     }
+    public void Dispose() { }
     public IEnumerator LoadIconImage(string url, Image image)
     {
         image.sprite = new Sprite();

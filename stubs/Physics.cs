@@ -16,7 +16,6 @@ public class Rigidbody : Component
     public Vector3 velocity, angularVelocity;
     internal Vector3 force;
     public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) => this.force += force;
-    // Bodies do not turn, so where the force acts makes no difference.
     public void AddForceAtPosition(Vector3 force, Vector3 position) => this.force += force;
 }
 
