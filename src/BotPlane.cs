@@ -20,14 +20,12 @@ public class BotPlane : MonoBehaviour {
             // Starts at the nearest waypoint. time is the flight time for that distance, e.g. 300
             // units at speed 30 gives 10 s. The same time is reused for every later leg.
             float dist = int.MaxValue;
-            float calcae = 0;
             for (int i = 0; i < waypoints.waypoints.Length; i++)
             {
                 float d = Vector3.Distance(waypoints.waypoints[i], transform.position);
                 if (d < dist)
                 {
                     dist = d;
-                    calcae = i;
                     currway = i;
                 }
             }
