@@ -29,7 +29,7 @@ public class Destroyable : Hitable {
         // checks from finding it.
         if (destroyed)
         {
-            GameObject go = (GameObject)Instantiate(destroyed);
+            GameObject go = Instantiate(destroyed);
             go.transform.position = transform.position;
             go.transform.rotation = transform.rotation;
             go.transform.localScale = transform.localScale;

@@ -11,7 +11,7 @@ public class EnemyGenerator : MonoBehaviour {
 	void Update () {
         if (enemycount < maxcount)
         {
-            GameObject go = (GameObject)Instantiate(enemy);
+            GameObject go = Instantiate(enemy);
             go.transform.position = transform.position;
             enemycount++;
         }
