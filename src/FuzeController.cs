@@ -54,14 +54,14 @@ public class FuzeController : MonoBehaviour {
         {
             // The lock is dropped when the target is behind or off screen, so a new one can be
             // found.
-            if (Vector3.Dot(transform.forward, target.transform.position - transform.position) > 0)
+            if (Vector3.Dot(transform.forward, target.position - transform.position) > 0)
             {
-                var loc = Camera.main.GetComponent<Camera>().WorldToScreenPoint(target.transform.position);
+                var loc = Camera.main.WorldToScreenPoint(target.position);
                 var rect = new Rect(0, 0, Screen.width, Screen.height);
                 if (rect.Contains(loc))
                 {
                     float max = 1000;
-                    float dist = Vector3.Distance(transform.position, target.transform.position);
+                    float dist = Vector3.Distance(transform.position, target.position);
                     if (dist > max)
                     {
                         dist = max;
