@@ -89,8 +89,7 @@ public class FlyingCar : SimpleLand {
 			angular = transform.InverseTransformVector(rigidbody.angularVelocity);
 			foreach (Wheel w in wheels)
 			{
-				Vector3 angularVel = rigidbody.angularVelocity;
-				angular = transform.InverseTransformVector(angularVel);
+				angular = transform.InverseTransformVector(rigidbody.angularVelocity);
 				rigidbody.AddForceAtPosition(w.transform.right * Mathf.Sign(w.transform.localPosition.x) * rigidbody.mass * 6 * throttle, 
 					w.transform.position);
 			}
