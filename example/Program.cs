@@ -1,4 +1,4 @@
-// The start: does the Unity engine's part. It builds one scene as the game's scene holds it, runs frames, acts as
+// Does the Unity engine's part. It builds one scene as the game's scene holds it, runs frames, acts as
 // the player, and prints one line per script.
 using System;
 using System.IO;
